@@ -26,8 +26,9 @@ public class AutoFireGun : MonoBehaviour
         if (shootNow && shoot.transform.gameObject.layer == LayerMask.NameToLayer("Enemy"))
         {
             vp_FPWeaponShooter weaponShoot = this.GetComponent<vp_FPWeaponShooter>();
-            // Called every frame while aimed; the rate of fire is left to TryFire.
-            weaponShoot.TryFire();
+            // Called every frame while aimed; the rate of fire is left to TryFire, and each shot it
+            // fires counts in the round summary.
+            if (weaponShoot.TryFire()) persistantValues.GetComponent<RoundSummary>().shotsFired++;
         }
     }
 }

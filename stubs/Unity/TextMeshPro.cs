@@ -1,0 +1,8 @@
+// Stand-in for TextMeshPro: a text and nothing that draws it.
+namespace TMPro
+{
+	public class TextMeshProUGUI : UnityEngine.MonoBehaviour
+	{
+		public string text = "";
+	}
+}
