@@ -123,7 +123,9 @@ public class SlotAutoPlay : MonoBehaviour {
 		}
 			
 
-		if(autoPlayTriggered && machineState == CustomSlot.State.Idle)
+		// Only in slot play: the poll pending when the slot screen hides for an action round still
+		// runs, and saving the machine then would undo the round's earnings.
+		if(autoPlayTriggered && machineState == CustomSlot.State.Idle && this.transform.parent.GetComponent<GameManager>().CurrentPlayState == GameManager.PlayStates.Slots)
 		{	
 			//Save slots to the account once around the loop
 			this.SaveSlotValues();
