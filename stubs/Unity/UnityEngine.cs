@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original, Transform parent) where T : Component
 		{
-			return original.gameObject.Clone(parent).GetComponent<T>();
+			return original.gameObject.Clone(original.name + "(Clone)", parent).GetComponent<T>();
 		}
 
 		public static void Destroy(GameObject gameObject)
@@ -90,9 +90,9 @@ namespace UnityEngine
 			return components.OfType<T>().Concat(transform.children.ToList().SelectMany(c => c.gameObject.GetComponentsInChildren<T>(includeInactive)));
 		}
 
-		internal GameObject Clone(Transform parent)
+		internal GameObject Clone(string cloneName, Transform parent)
 		{
-			GameObject copy = new GameObject(name + "(Clone)");
+			GameObject copy = new GameObject(cloneName);
 			copy.components.Clear();
 			copy.active = active;
 			copy.layer = layer;
@@ -104,7 +104,7 @@ namespace UnityEngine
 				copy.Attach(cc);
 			}
 			copy.transform.parent = parent;
-			foreach (Transform child in transform.children.ToList()) child.gameObject.Clone(copy.transform);
+			foreach (Transform child in transform.children.ToList()) child.gameObject.Clone(child.name, copy.transform);
 			return copy;
 		}
 	}
