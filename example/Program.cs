@@ -1,7 +1,8 @@
 // The start: loads the splash scene, then reads commands, one a line, until the input ends or the
 // game quits, and prints the screen after each:
 //   wait SECONDS                          runs frames
-//   PATH Component.Member [VALUES]        calls a public method, or sets a public field or property
+//   PATH Component.Member [VALUES]        calls a public method, or sets a public field or property,
+//                                         then runs a frame
 using System;
 using System.Globalization;
 using System.Linq;
@@ -49,6 +50,8 @@ public static class Program
 		else if (field != null) field.SetValue(component, Parse(string.Join(" ", values), field.FieldType));
 		else if (property != null) property.SetValue(component, Parse(string.Join(" ", values), property.PropertyType));
 		else throw new ArgumentException(member[0] + " has no " + member[1] + " that takes " + values.Length + " values");
+		// The screen shows what the next frame makes of the change.
+		Engine.Frame();
 	}
 
 	static object Parse(string value, Type type)

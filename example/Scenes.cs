@@ -50,6 +50,11 @@ public static class Scenes
 		Make(ui, "Leaderboard/EntryTemplate/Score", typeof(TextMeshProUGUI));
 		Make(ui, "Leaderboard/List", typeof(ScrollRect)).GetComponent<ScrollRect>().content = (RectTransform)ui.Find("Leaderboard/List/Content");
 
+		// Titles, where the art would say what a screen is.
+		foreach (string screen in new[] { "PlayerOptions", "Help", "Help/BigSlotsImage", "Help/BigActionImage", "Leaderboard" })
+		{
+			Make(ui, screen + "/Title", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().text = screen.Split('/').Last();
+		}
 		GameObject social = Make(ui, "SocialScreen", false);
 		foreach (string panel in new[] { "Login", "Register" })
 		{
