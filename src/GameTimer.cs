@@ -15,11 +15,12 @@ public class GameTimer : MonoBehaviour
 
 	void Update()
 	{
-		GameManager gameManager = GetComponent<GameManager>();
 		if (!Is3D)
 		{
 			return;
 		}
+
+		GameManager gameManager = GetComponent<GameManager>();
 
 		if (!gameManager.EndOfAction)
 		{

@@ -127,12 +127,16 @@ public class GameTests
 		Assert.Equal("Start New Game", Text("MainMenu/StartGameButton/ButtonText"));
 		Game.StartNewGame();
 		Assert.True(Shown("SlotScreen") && !Shown("MainMenu"));
+		Values.DoSlotsStart = true;
+		Engine.Run(2);
+		Assert.Equal(1000, PlayerPrefs.GetInt("alice/Balance", 0));
 		Get<SettingsManager>().ShowMainmenu();
 		Engine.Frame();
 		Assert.Equal("Continue Game", Text("MainMenu/StartGameButton/ButtonText"));
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shown("MainMenu") && !Shown("SlotScreen"));
-		Assert.Equal(1000, PlayerPrefs.GetInt("alice/Balance", 0));
+		Assert.Equal(Game.CustomSlot.gameInfo.balance, PlayerPrefs.GetInt("alice/Balance", 0));
+		Assert.Equal(2, PlayerPrefs.GetInt("alice/Round", 0));
 		Get<ExitGame>("_GameManager/MainMenu/QuitGameButton").ExitThisGame();
 		Assert.True(Engine.QuitRequested);
 		Engine.QuitRequested = false;
@@ -239,6 +243,15 @@ public class GameTests
 		Assert.Equal(balance + 750, PlayerPrefs.GetInt("alice/Balance", 0));
 		Engine.Run(1);
 		Assert.False(Shown("AdOffer"));
+		Get<UnityAddManager>().ShowRewardAdOffer();
+		Get<UnityAddManager>().CancelRewardAdOffer();
+		Assert.False(Shown("AdOffer"));
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
+		Get<UnityAddManager>().DoSimpleAd = true;
+		Engine.Frame();
+		System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+		Assert.Contains("Ad shown", log.ToString());
 	}
 
 	[Fact]
