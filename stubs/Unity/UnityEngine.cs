@@ -310,14 +310,14 @@ namespace UnityEngine
 	public class HideInInspector : Attribute { }
 	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
-	/// <summary>Kept in the file at path, "key=value" a line.</summary>
+	/// <summary>Kept in the file at path, "key=value" a line; a key may hold '=', a value doesn't.</summary>
 	public static class PlayerPrefs
 	{
 		public static string path = "PlayerPrefs.txt";
 
 		static Dictionary<string, string> Read()
 		{
-			return File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
+			return File.Exists(path) ? File.ReadAllLines(path).ToDictionary(l => l.Substring(0, l.LastIndexOf('=')), l => l.Substring(l.LastIndexOf('=') + 1)) : new Dictionary<string, string>();
 		}
 
 		public static int GetInt(string key, int defaultValue)
