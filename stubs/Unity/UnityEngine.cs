@@ -100,7 +100,7 @@ namespace UnityEngine
 			{
 				Component cc = (Component)c.Copy();
 				if (cc is Transform) { copy.transform = (Transform)cc; copy.transform.children = new List<Transform>(); copy.transform.parentTransform = null; }
-				if (cc is MonoBehaviour) ((MonoBehaviour)cc).started = false;
+				if (cc is MonoBehaviour) ((MonoBehaviour)cc).awoken = ((MonoBehaviour)cc).started = false;
 				copy.Attach(cc);
 			}
 			copy.transform.parent = parent;
