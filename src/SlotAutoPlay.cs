@@ -125,10 +125,12 @@ public class SlotAutoPlay : MonoBehaviour {
 
 		// Only in slot play: the poll pending when the slot screen hides for an action round still
 		// runs, and saving the machine then would undo the round's earnings.
-		if(autoPlayTriggered && machineState == CustomSlot.State.Idle && this.transform.parent.GetComponent<GameManager>().CurrentPlayState == GameManager.PlayStates.Slots)
+		// The machine's own state: machineState still reads Idle right after Play.
+		if(autoPlayTriggered && customSlot.state == CustomSlot.State.Idle && this.transform.parent.GetComponent<GameManager>().CurrentPlayState == GameManager.PlayStates.Slots)
 		{	
 			//Save slots to the account once around the loop
 			this.SaveSlotValues();
+			autoPlayTriggered = false;
 
 			// A RoundsPerRewardAdd of 1 offers on every round; zero would divide by zero in the
 			// modulo.

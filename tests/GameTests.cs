@@ -211,7 +211,9 @@ public class GameTests
 		Assert.Equal(6, machine.gameInfo.roundsCompleted);
 		Game.ActionButton.interactable = false;
 		Values.DoSlotsStart = true;
-		Engine.Run(2);
+		Engine.Run(0.5f);
+		Assert.Equal(1000, Values.PlayerAccountBalance);
+		Engine.Run(1.5f);
 		Assert.Equal(7, machine.gameInfo.roundsCompleted);
 		Assert.Equal(8, Values.CurrentPlayRound);
 		Assert.True(machine.gameInfo.balance == 999 || machine.gameInfo.balance == 1009);
@@ -246,6 +248,11 @@ public class GameTests
 		Get<UnityAddManager>().ShowRewardAdOffer();
 		Get<UnityAddManager>().CancelRewardAdOffer();
 		Assert.False(Shown("AdOffer"));
+		// Back from an action round, the offer waits for its next round.
+		Get<GameTimer>().TimeLimit = 1;
+		Game.GoToAction();
+		Engine.Run(10);
+		Assert.True(Shown("SlotScreen") && !Shown("AdOffer"));
 		StringWriter log = new StringWriter();
 		System.Console.SetOut(log);
 		Get<UnityAddManager>().DoSimpleAd = true;
