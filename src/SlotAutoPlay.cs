@@ -58,9 +58,8 @@ public class SlotAutoPlay : MonoBehaviour {
 		if (customSlot.lineManager.activeLines != persistantValues.ActiveLines && refreshSlotLines) {
 			refreshSlotLines = false;
 
-			// Enables ActiveLines - 1 further lines, assuming the machine starts with one line
-			// active.
-			for (int i = 0; i < persistantValues.ActiveLines - 1; i++) {
+			// Enables the lines the machine lacks; it has no way to disable one.
+			for (int i = customSlot.lineManager.activeLines; i < persistantValues.ActiveLines; i++) {
 
 				customSlot.lineManager.EnableNextLine ();
 			}

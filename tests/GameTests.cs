@@ -221,6 +221,12 @@ public class GameTests
 		Assert.Equal("Balance " + machine.gameInfo.balance, Get<Text>("_GameManager/SlotScreen/UI/Balance").text);
 		Assert.Equal("Round 8", Get<Text>("_GameManager/SlotScreen/UI/Round").text);
 		Assert.True(Game.ActionButton.interactable);
+		// The player adds a line to the two of the account: the machine keeps three.
+		Values.ActiveLines = 2;
+		Engine.Run(0.5f);
+		machine.lineManager.EnableNextLine();
+		Engine.Run(0.5f);
+		Assert.Equal(3, machine.lineManager.activeLines);
 	}
 
 	[Fact]
