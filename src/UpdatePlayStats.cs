@@ -9,11 +9,11 @@ public class UpdatePlayStats : MonoBehaviour {
 	public TextMeshProUGUI PlayerAccountBalance;
 	public TextMeshProUGUI CurrentRound;
 
-	private PersistantValues perstantValues;
+	private PersistantValues persistantValues;
 
 	void Start()
 	{	
-		perstantValues = GameObject.Find("_GameManager").GetComponent<PersistantValues> ();
+		persistantValues = GameObject.Find("_GameManager").GetComponent<PersistantValues> ();
 
 		// The serialized fields are replaced by the children found at these paths.
 		this.PlayerAccountBalance = this.transform.Find ("BalanceContainer/BalanceText").GetComponent<TextMeshProUGUI> ();
@@ -22,7 +22,7 @@ public class UpdatePlayStats : MonoBehaviour {
 
 	void Update()
 	{	
-		this.PlayerAccountBalance.text = perstantValues.PlayerAccountBalance.ToString();
-		this.CurrentRound.text = "Round  " + perstantValues.CurrentPlayRound.ToString();
+		this.PlayerAccountBalance.text = persistantValues.PlayerAccountBalance.ToString();
+		this.CurrentRound.text = "Round  " + persistantValues.CurrentPlayRound.ToString();
 	}
 }
