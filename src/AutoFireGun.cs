@@ -20,8 +20,7 @@ public class AutoFireGun : MonoBehaviour
     void Update()
     {
         RaycastHit shoot = new RaycastHit();
-        bool shootNow = false;
-        shootNow = Physics.Raycast(mainCamera.transform.position, mainCamera.transform.forward, out shoot, shootDistance);
+        bool shootNow = Physics.Raycast(mainCamera.transform.position, mainCamera.transform.forward, out shoot, shootDistance);
         // Only the first collider hit counts, so an enemy behind any other object is not fired at.
         if (shootNow && shoot.transform.gameObject.layer == LayerMask.NameToLayer("Enemy"))
         {
