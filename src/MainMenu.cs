@@ -31,7 +31,7 @@ public class MainMenu : MonoBehaviour
 			return;
 		}
 		// Once a game has started the same button resumes it.
-		if(gameManager.GameInProgress || gameManager.GameInProgress)
+		if(gameManager.GameInProgress)
 		{
 			startText.text ="Continue Game";
 		}
