@@ -135,7 +135,7 @@ public class SlotAutoPlay : MonoBehaviour {
 			// modulo.
 			if(persistantValues.CurrentPlayRound % this.transform.parent.GetComponent<UnityAddManager>().RoundsPerRewardAdd == 0 || this.transform.parent.GetComponent<UnityAddManager>().RoundsPerRewardAdd == 1)
 			{	
-				if(CanOfferAd && persistantValues.ShowAdOffers && customSlot.state == CustomSlot.State.Idle)
+				if(CanOfferAd && persistantValues.ShowAdOffers)
 				{
 					this.CheckOfferAd();
 				}
